@@ -25,9 +25,9 @@ namespace SQLToCSCodeGenerator
         {
             var strCSMethod = "";
             var strAllParams = "";
-            // Only CRLF pairs are removed, so the lines join with no space between them. A lone LF
-            // or a leading space stays in the text and shifts the split positions below.
-            var strSQL = this.txtSQL.Text.Replace("\r\n", "");
+            // Line breaks are removed, so the lines join with no space between them. A leading
+            // space stays in the text and shifts the split positions below.
+            var strSQL = this.txtSQL.Text.Replace(Environment.NewLine, "");
             // Splits on every comma, so a type such as DECIMAL(10,2) is cut into two parts.
             var strParts = strSQL.Split(',');
             foreach (var strPart in strParts)
