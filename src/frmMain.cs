@@ -8,8 +8,8 @@ namespace SQLToCSCodeGenerator
     using System.Windows.Forms;
 
     /// <summary>
-    /// Form that reads a script file and appends one stub per procedure found in it to
-    /// strClassFile.
+    /// Form that reads a script file, appends one stub per procedure found in it to
+    /// strClassFile, and writes that field beside the script as a .cs file.
     /// </summary>
     public class frmMain : Form
     {
@@ -177,13 +177,14 @@ namespace SQLToCSCodeGenerator
                         if (strLine.StartsWith("@"))
                         {
                             arVariableNames.Add(strLine.Split(new char[]{' '}).GetValue(0).ToString().Replace("@", ""));
-                            arVariableTypes.Add(strLine.Split(new char[]{' '}).GetValue(1).ToString());
+                            arVariableTypes.Add(strLine.Split(new char[]{' '}).GetValue(1).ToString().TrimEnd(','));
                         }
                     }
                 }
                 // Flushes the last procedure. If no header was found, this still builds a stub
                 // with an empty method name.
                 this.BuildMethods(strMethodName, arVariableNames, arVariableTypes);
+                File.WriteAllText(Path.ChangeExtension(fileName, ".cs"), this.strClassFile);
             }
             else
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -34,6 +35,60 @@ namespace SQLToCSCodeGenerator.Tests
                     "",
                     "db.Execute();",
                     "}"), form.Controls["txtCS"].Text);
+            }
+        }
+
+        [Fact]
+        public void FrmMainCreateWritesOneStubPerProcedureBesideTheScript()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            var script = Path.Combine(folder, "procs.sql");
+            File.WriteAllText(script, Lines(
+                "CREATE PROCEDURE [dbo].[usp_GetUser]",
+                "    @Id INT,",
+                "    @Name VARCHAR(50),",
+                "    @Since DATETIME",
+                "AS",
+                "BEGIN",
+                "    SELECT * FROM Users WHERE Id = @Id",
+                "END",
+                "GO",
+                "ALTER PROC [dbo].[usp_Ping]",
+                "AS",
+                "SELECT 1"));
+            try
+            {
+                using (var form = new frmMain())
+                {
+                    // btnCreate_Click hands the file picked in its modal dialog to ProcessFile.
+                    typeof(frmMain).GetMethod("ProcessFile", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(form, new object[] { script });
+                }
+
+                Assert.Equal(Lines(
+                    "public void usp_GetUser(int intId, string strName, DateTime dtSince){",
+                    "",
+                    "clsDBTransaction db = new clsDBTransaction(\"usp_GetUser\");",
+                    "db.AddParam(SqlDbType.Int, \"Id\", intId.ToString());",
+                    "db.AddParam(SqlDbType.VarChar, \"Name\", strName);",
+                    "db.AddParam(SqlDbType.DateTime, \"Since\", dtSince.ToString());",
+                    "",
+                    "db.Execute();",
+                    "}",
+                    "",
+                    "public void usp_Ping(){",
+                    "",
+                    "clsDBTransaction db = new clsDBTransaction(\"usp_Ping\");",
+                    "",
+                    "db.Execute();",
+                    "}",
+                    "",
+                    ""), File.ReadAllText(Path.Combine(folder, "procs.cs")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 
