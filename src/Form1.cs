@@ -25,17 +25,15 @@ namespace SQLToCSCodeGenerator
         {
             var strCSMethod = "";
             var strAllParams = "";
-            // Line breaks are removed, so the lines join with no space between them. A leading
-            // space stays in the text and shifts the split positions below.
+            // Line breaks are removed, so the lines join with no space between them.
             var strSQL = this.txtSQL.Text.Replace(Environment.NewLine, "");
             // Splits on every comma, so a type such as DECIMAL(10,2) is cut into two parts.
             var strParts = strSQL.Split(',');
             foreach (var strPart in strParts)
             {
-                var strSPlitedString = strPart.Split(' ');
-                // Index 1 must hold the type. A part with no space throws
-                // IndexOutOfRangeException, and a part that begins with a space yields an empty
-                // type, which falls to the VARCHAR case.
+                var strSPlitedString = strPart.Trim().Split(' ');
+                // The part is trimmed, so a space after the comma does not shift the words. Index 1
+                // must hold the type. A part with no space throws IndexOutOfRangeException.
                 switch (strSPlitedString[1].ToUpper())
                 {
                     case "INT":

@@ -17,8 +17,8 @@ namespace SQLToCSCodeGenerator
         private IContainer components = null;
         private OpenFileDialog openFileDialog;
         /// <summary>
-        /// Every BuildMethods call appends to this field, and the field is never cleared, so each
-        /// processed file adds to the output of the files before it.
+        /// Every BuildMethods call appends to this field. ProcessFile clears it first, so each
+        /// processed file gets only its own stubs.
         /// </summary>
         private string strClassFile = "";
 
@@ -144,46 +144,51 @@ namespace SQLToCSCodeGenerator
 
             if (File.Exists(fileName))
             {
+                this.strClassFile = "";
                 FileInfo fi = new FileInfo(fileName);
-                StreamReader sr = new StreamReader(fileName);
-                string strLine = "";
-                while ((strLine = sr.ReadLine()) != null)
+                using (StreamReader sr = new StreamReader(fileName))
                 {
-                    // Each line is cleaned before it is tested, so indented "@" lines still match
-                    // the StartsWith check.
-                    strLine = this.replaceUseless(strLine);
-                    if (strLine != "")
+                    string strLine = "";
+                    while ((strLine = sr.ReadLine()) != null)
                     {
-                        // The match is a substring test anywhere in the line, so a comment
-                        // containing these words also starts a new method.
-                        if (strLine.ToUpper().Contains("ALT PROC") || strLine.ToUpper().Contains("ALTER PROC") ||
-                            strLine.ToUpper().Contains("CREATE PROC"))
+                        // Each line is cleaned before it is tested, so indented "@" lines still match
+                        // the StartsWith check.
+                        strLine = this.replaceUseless(strLine);
+                        if (strLine != "")
                         {
-                            // Starting a new procedure flushes the previous one, then resets the
-                            // name and the lists for the next block.
-                            if (strMethodName != "")
+                            // The match is a substring test anywhere in the line, so a comment
+                            // containing these words also starts a new method.
+                            if (strLine.ToUpper().Contains("ALT PROC") || strLine.ToUpper().Contains("ALTER PROC") ||
+                                strLine.ToUpper().Contains("CREATE PROC"))
                             {
-                                this.BuildMethods(strMethodName, arVariableNames, arVariableTypes);
-                                strMethodName = "";
-                                arVariableNames = new ArrayList();
-                                arVariableTypes = new ArrayList();
+                                // Starting a new procedure flushes the previous one, then resets the
+                                // name and the lists for the next block.
+                                if (strMethodName != "")
+                                {
+                                    this.BuildMethods(strMethodName, arVariableNames, arVariableTypes);
+                                    strMethodName = "";
+                                    arVariableNames = new ArrayList();
+                                    arVariableTypes = new ArrayList();
+                                }
+                                // Takes the third word, as in "CREATE PROCEDURE name". The line needs
+                                // at least three words, or GetValue throws.
+                                strMethodName = strLine.Split(new char[]{' '}).GetValue(2).ToString();
                             }
-                            // Takes the third word, as in "CREATE PROCEDURE name". The line needs
-                            // at least three words, or GetValue throws.
-                            strMethodName = strLine.Split(new char[]{' '}).GetValue(2).ToString();
-                        }
-                        // Only lines that begin with "@" are taken as parameters. Several
-                        // parameters on one line keep only the first name and type.
-                        if (strLine.StartsWith("@"))
-                        {
-                            arVariableNames.Add(strLine.Split(new char[]{' '}).GetValue(0).ToString().Replace("@", ""));
-                            arVariableTypes.Add(strLine.Split(new char[]{' '}).GetValue(1).ToString().TrimEnd(','));
+                            // Only lines that begin with "@" are taken as parameters. Several
+                            // parameters on one line keep only the first name and type.
+                            if (strLine.StartsWith("@"))
+                            {
+                                arVariableNames.Add(strLine.Split(new char[]{' '}).GetValue(0).ToString().Replace("@", ""));
+                                arVariableTypes.Add(strLine.Split(new char[]{' '}).GetValue(1).ToString().TrimEnd(','));
+                            }
                         }
                     }
                 }
-                // Flushes the last procedure. If no header was found, this still builds a stub
-                // with an empty method name.
-                this.BuildMethods(strMethodName, arVariableNames, arVariableTypes);
+                // Flushes the last procedure. If no header was found, no stub is built.
+                if (strMethodName != "")
+                {
+                    this.BuildMethods(strMethodName, arVariableNames, arVariableTypes);
+                }
                 File.WriteAllText(Path.ChangeExtension(fileName, ".cs"), this.strClassFile);
             }
             else

@@ -18,10 +18,12 @@ namespace SQLToCSCodeGenerator.Tests
         [Fact]
         public void Form1ConvertTurnsTypedParametersIntoAStub()
         {
+            foreach (var sql in new[] { Lines("@Id INT,", "@Name VARCHAR(50),", "@Since DATETIME"),
+                                        "@Id INT, @Name VARCHAR(50), @Since DATETIME" })
             using (var form = new Form1())
             {
                 form.Show();
-                form.Controls["txtSQL"].Text = Lines("@Id INT,", "@Name VARCHAR(50),", "@Since DATETIME");
+                form.Controls["txtSQL"].Text = sql;
                 ((Button)form.Controls["btnConvert"]).PerformClick();
 
                 Assert.Equal(Lines(
@@ -60,9 +62,13 @@ namespace SQLToCSCodeGenerator.Tests
             {
                 using (var form = new frmMain())
                 {
-                    // btnCreate_Click hands the file picked in its modal dialog to ProcessFile.
-                    typeof(frmMain).GetMethod("ProcessFile", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(form, new object[] { script });
+                    // btnCreate_Click hands the file picked in its modal dialog to ProcessFile. The
+                    // same script picked twice must not give its stubs twice.
+                    for (var pick = 0; pick < 2; pick++)
+                    {
+                        typeof(frmMain).GetMethod("ProcessFile", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(form, new object[] { script });
+                    }
                 }
 
                 Assert.Equal(Lines(
