@@ -145,7 +145,6 @@ namespace SQLToCSCodeGenerator
             if (File.Exists(fileName))
             {
                 this.strClassFile = "";
-                FileInfo fi = new FileInfo(fileName);
                 using (StreamReader sr = new StreamReader(fileName))
                 {
                     string strLine = "";
