@@ -119,9 +119,9 @@ namespace SQLToCSCodeGenerator
             this.btnCreate = new Button();
             this.openFileDialog = new OpenFileDialog();
             base.SuspendLayout();
-            this.btnCreate.Location = new System.Drawing.Point(0x51, 12);
+            this.btnCreate.Location = new System.Drawing.Point(81, 12);
             this.btnCreate.Name = "btnCreate";
-            this.btnCreate.Size = new System.Drawing.Size(0x4b, 0x17);
+            this.btnCreate.Size = new System.Drawing.Size(75, 23);
             this.btnCreate.TabIndex = 0;
             this.btnCreate.Text = "Create";
             this.btnCreate.UseVisualStyleBackColor = true;
@@ -129,7 +129,7 @@ namespace SQLToCSCodeGenerator
             this.openFileDialog.FileName = "openFileDialog1";
             base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
-            base.ClientSize = new System.Drawing.Size(0xe7, 0x33);
+            base.ClientSize = new System.Drawing.Size(231, 51);
             base.Controls.Add(this.btnCreate);
             base.Name = "frmMain";
             this.Text = "frmMain";
