@@ -170,15 +170,15 @@ namespace SQLToCSCodeGenerator
                                     arVariableTypes = new ArrayList();
                                 }
                                 // Takes the third word, as in "CREATE PROCEDURE name". The line needs
-                                // at least three words, or GetValue throws.
-                                strMethodName = strLine.Split(new char[]{' '}).GetValue(2).ToString();
+                                // at least three words, or the index throws.
+                                strMethodName = strLine.Split(' ')[2];
                             }
                             // Only lines that begin with "@" are taken as parameters. Several
                             // parameters on one line keep only the first name and type.
                             if (strLine.StartsWith("@"))
                             {
-                                arVariableNames.Add(strLine.Split(new char[]{' '}).GetValue(0).ToString().Replace("@", ""));
-                                arVariableTypes.Add(strLine.Split(new char[]{' '}).GetValue(1).ToString().TrimEnd(','));
+                                arVariableNames.Add(strLine.Split(' ')[0].Replace("@", ""));
+                                arVariableTypes.Add(strLine.Split(' ')[1].TrimEnd(','));
                             }
                         }
                     }
